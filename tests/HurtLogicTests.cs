@@ -156,13 +156,29 @@ public class HurtLogicTests
     }
 
     [Fact]
+    public void AHurtEnemyWithNobodyToFightStrollsAndTheWorldGoesOn()
+    {
+        WorldView world = World(new LevelGeometry(), Spawn(CharacterType.Player, 150, 0), Spawn(CharacterType.Panda, 30, 0), Spawn(CharacterType.Brute, 60, 0));
+        Enemy panda = world.Enemies[0], brute = world.Enemies[1];
+        Frame(world);
+
+        brute.DamangeTaken = brute.DamangeLimit;
+        panda.TakeDamage();
+        Assert.IsType<StrollingState>(brute.StateMachine.CurrentState);
+
+        HurtInput.InvokePress(Key.W);
+        Frame(world, 2);
+        Assert.True(world.Player.Position.Y < 0);
+    }
+
+    [Fact]
     public void AnEnemySeesThePlayerOnlyNearInItsConeAndPastNoWall()
     {
         WorldView world = World(Geometry(new PointF(-20, -50), new PointF(20, -50)), Spawn(CharacterType.Player, 0, 0),
             Spawn(CharacterType.Brute, -100, 0), Spawn(CharacterType.Brute, -600, 0), Spawn(CharacterType.Brute, -100, 0, 1.57f),
-            Spawn(CharacterType.Brute, 0, -100, 1.57f));
+            Spawn(CharacterType.Brute, 0, -100, 1.57f), Spawn(CharacterType.Brute, 100, 0, 3.14f));
 
-        Assert.Equal(new[] { true, false, false, false }, world.Enemies.Select(e => Enemy.IsSeeingPlayer(e, world)));
+        Assert.Equal(new[] { true, false, false, false, true }, world.Enemies.Select(e => Enemy.IsSeeingPlayer(e, world)));
     }
 
     [Fact]

@@ -50,7 +50,7 @@ namespace HurtLogic
             float angleMin = Character.CorrectAngle(enemy.GetSightRotationMin() + (float)Math.PI);
             float angleMax = Character.CorrectAngle(enemy.GetSightRotationMax() + (float)Math.PI);
 
-            if (angle > angleMin && angle < angleMax)
+            if (angleMin < angleMax ? angle > angleMin && angle < angleMax : angle > angleMin || angle < angleMax)
             {
                 bool foundWall = Collision.FindLineIntersection(enemy.Position, world.Player.Position, world.LevelGeometry) != PointF.Empty;
 

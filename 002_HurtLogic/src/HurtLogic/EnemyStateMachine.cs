@@ -58,7 +58,11 @@ namespace HurtLogic.EnemyComponents
 
         public override void Enter(Enemy enemy)
         {
-            ChoseTarget(enemy);
+            if (!ChoseTarget(enemy))
+            {
+                enemy.StateMachine.InterruptCurrentState();
+                enemy.StateMachine.EnterState(new StrollingState());
+            }
         }
 
         bool ChoseTarget(Enemy enemy)
