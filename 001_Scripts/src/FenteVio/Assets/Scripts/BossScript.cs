@@ -40,6 +40,15 @@ public partial class BossScript : MonoBehaviour
         World.PlayKingDialogue(AudioSource);
         Graphic.renderer.material = AngryTexture;
     }
+
+    void Enemy_DamageTakenCallback(HurtLogic.Character obj)
+    {
+        if (this.Enemy.IsHurt())
+        {
+            Graphic.renderer.material = DeadTexture;
+        }
+        World.PlayHitSound(AudioSource);
+    }
 	
 	// Update is called once per frame
 	void Update () {

@@ -103,29 +103,29 @@ public class PlayerScript : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.Space))
         {
-            HurtLogic.HurtInput.InvokePress(HurtLogic.Key.SPACE);
+            HurtLogic.HurtInput.InvokePress(HurtLogic.Key.Space);
         }
         else if (Input.GetKeyUp(KeyCode.Space))
         {
-            HurtLogic.HurtInput.InvokeRelease(HurtLogic.Key.SPACE);
+            HurtLogic.HurtInput.InvokeRelease(HurtLogic.Key.Space);
         }
 
         if (Input.GetKeyDown(KeyCode.Q))
         {
-            HurtLogic.HurtInput.InvokePress(HurtLogic.Key.Q);
+            HurtLogic.HurtInput.InvokePress(HurtLogic.Key.LeftMouseButton);
         }
         else if (Input.GetKeyUp(KeyCode.Q))
         {
-            HurtLogic.HurtInput.InvokeRelease(HurtLogic.Key.Q);
+            HurtLogic.HurtInput.InvokeRelease(HurtLogic.Key.LeftMouseButton);
         }
 
         if (Input.GetKeyDown(KeyCode.E))
         {
-            HurtLogic.HurtInput.InvokePress(HurtLogic.Key.E);
+            HurtLogic.HurtInput.InvokePress(HurtLogic.Key.RightMouseButton);
         }
         else if (Input.GetKeyUp(KeyCode.E))
         {
-            HurtLogic.HurtInput.InvokeRelease(HurtLogic.Key.E);
+            HurtLogic.HurtInput.InvokeRelease(HurtLogic.Key.RightMouseButton);
         }
 
         var pos = this.transform.position;

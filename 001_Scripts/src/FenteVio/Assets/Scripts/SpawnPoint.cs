@@ -12,13 +12,13 @@ public class SpawnPoint : MonoBehaviour {
             case CharacterType.Player:
                 Gizmos.color = Color.blue;
                 break;
-            case CharacterType.EnemyBoss:
+            case CharacterType.Boss:
                 Gizmos.color = Color.red;
                 break;
-            case CharacterType.EnemyBrute:
+            case CharacterType.Brute:
                 Gizmos.color = Color.magenta;
                 break;
-            case CharacterType.EnemyPanda:
+            case CharacterType.Panda:
                 Gizmos.color = Color.green;
                 break;
         }

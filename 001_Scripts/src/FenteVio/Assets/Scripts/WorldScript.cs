@@ -24,6 +24,7 @@ public class WorldScript : MonoBehaviour
     public List<AudioClip> HitSounds;
     public List<AudioClip> HitPandaSounds;
     public List<AudioClip> BadHitDialogue;
+    public List<AudioClip> KingDialogue;
 
     public PlayerScript PlayerScript()
     {
@@ -43,6 +44,11 @@ public class WorldScript : MonoBehaviour
     public void PlayBadHitDialogue(AudioSource source)
     {
         source.PlayOneShot(BadHitDialogue[UnityEngine.Random.Range(0, BadHitDialogue.Count)]);
+    }
+
+    public void PlayKingDialogue(AudioSource source)
+    {
+        source.PlayOneShot(KingDialogue[UnityEngine.Random.Range(0, KingDialogue.Count)]);
     }
 
     private double EndGameTime = float.MaxValue;
