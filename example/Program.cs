@@ -6,6 +6,8 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using HurtLogic;
+using HurtLogic.EditorComponents;
 using UnityEngine;
 
 public static class Program
@@ -35,6 +37,7 @@ public static class Program
         {
             new KeyValuePair<string, Action>("Start", () => new GameObject("PressStart").AddComponent<PressStartScript>()),
             new KeyValuePair<string, Action>("Game", () => Game(player, brute, panda, boss)),
+            new KeyValuePair<string, Action>("Editor", Editor),
         };
         Engine.LoadLevel(Engine.Levels.FindIndex(l => l.Key == level));
     }
@@ -52,6 +55,34 @@ public static class Program
         redTint.AddComponent<Renderer>().material = new Material { name = "RedTint" };
         Field(camera, "World").SetValue(camera, world);
         Field(camera, "RedTintScreen").SetValue(camera, redTint);
+    }
+
+    // Lays out the level file's collision objects and spawn points with the editor's components, and
+    // EditorMainScript to export them.
+    static void Editor()
+    {
+        LevelGeometry geometry = new LevelGeometry();
+        List<LevelSpawnPoint> spawnPoints = new List<LevelSpawnPoint>();
+        LevelFile.Import(ref geometry, ref spawnPoints);
+
+        new GameObject("EditorMain").AddComponent<EditorMainScript>();
+        foreach (CollisionObject collisionObject in geometry.CollisionObjects)
+        {
+            GameObject collection = new GameObject("CollisionObjectCollection");
+            collection.AddComponent<CollisionObjectCollection>();
+            foreach (PointF point in collisionObject.Points)
+                Child(collection, "Point", new Vector3(point.X * 0.01f, 0, point.Y * 0.01f));
+        }
+
+        GameObject spawnPointCollection = new GameObject("SpawnPointCollection");
+        spawnPointCollection.AddComponent<SpawnPointCollection>();
+        foreach (LevelSpawnPoint point in spawnPoints)
+        {
+            GameObject spawnPoint = Child(spawnPointCollection, point.Type.ToString(), new Vector3(point.Position.X * 0.01f, 0, point.Position.Y * 0.01f));
+            spawnPoint.transform.rotation = Quaternion.AngleAxis(point.Rotation * 180 / (float)Math.PI, Vector3.down);
+            spawnPoint.AddComponent<SpawnPoint>().Type = point.Type;
+            spawnPoint.AddComponent<CharacterScript>();
+        }
     }
 
     static GameObject Player()

@@ -121,4 +121,19 @@ public class GameTests
         Assert.Equal(5, player.DamangeTaken);
         Assert.Contains("player 0.00 200.00 rotation 0.00 damage 0/5", Program.Run("1"));
     }
+
+    [Fact]
+    public void TheEditorLevelWritesItsLayoutToTheLevelFileThatTheGameLoads()
+    {
+        LevelFile.Export(Geometry(new PointF(-400, -400), new PointF(400, -400), new PointF(0, 400)), new[] { Spawn(CharacterType.Player, 0, 200), Spawn(CharacterType.Brute, -250, 100, 1) }.ToList());
+        Program.Start("Editor");
+        File.Delete("LevelFile.txt");
+        Program.Run("1");
+
+        WorldView world = new WorldView();
+        Assert.Equal("-400,-400 400,-400 0,400", string.Join(" ", world.LevelGeometry.CollisionObjects.Single().Points.Select(p => $"{p.X:F0},{p.Y:F0}")));
+        Assert.Equal("0,200", $"{world.Player.Position.X:F0},{world.Player.Position.Y:F0}");
+        Enemy brute = world.Enemies.Single();
+        Assert.Equal("Brute -250,100 1.00", $"{brute.Type} {brute.Position.X:F0},{brute.Position.Y:F0} {brute.Rotation:F2}");
+    }
 }

@@ -32,6 +32,12 @@ namespace UnityEngine
             return clone;
         }
 
+        // The loaded level's behaviours of that type.
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            return Engine.Behaviours.FindAll(type.IsInstanceOfType).ToArray();
+        }
+
         static GameObject Clone(GameObject original, Dictionary<Object, Object> clones)
         {
             GameObject clone = (GameObject)original.MemberwiseClone();
