@@ -159,15 +159,14 @@ public static class Program
     public static string Run(string line)
     {
         string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return "";
 
-        if (line.Trim() == "gizmos")
+        if (words[0] == "gizmos")
         {
             foreach (MonoBehaviour behaviour in Engine.Behaviours.ToArray())
                 Engine.Send(behaviour, "OnDrawGizmos");
             return "";
         }
-
-        if (words.Length == 0) return "";
 
         List<KeyCode> keys = new List<KeyCode>();
         float mouseX = 0;
