@@ -193,7 +193,7 @@ public static class Program
 
         HurtLogic.Player player = world.World.Player;
         status.AppendLine($"player {player.Position.X:F2} {player.Position.Y:F2} rotation {player.Rotation:F2} damage {player.DamangeTaken}/{player.DamangeLimit}");
-        status.AppendLine($"camera {camera.transform.position} tint {((GameObject)Field(camera, "RedTintScreen").GetValue(camera)).renderer.material.color}");
+        status.AppendLine($"camera {camera.transform.position} tint {((GameObject)Field(camera, "RedTintScreen").GetValue(camera)).renderer.sharedMaterial.color}");
 
         foreach (MonoBehaviour script in Engine.Behaviours)
         {
@@ -201,7 +201,7 @@ public static class Program
             if (enemy == null) continue;
 
             GameObject graphic = script.GetComponentsInChildren<Renderer>().First(r => r.gameObject.activeSelf).gameObject;
-            status.AppendLine($"{enemy.Type} {enemy.Position.X:F2} {enemy.Position.Y:F2} {enemy.StateMachine.CurrentState?.GetType().Name} sees {HurtLogic.Enemy.IsSeeingPlayer(enemy, world.World)} graphic {graphic.name} {graphic.renderer.material.name}");
+            status.AppendLine($"{enemy.Type} {enemy.Position.X:F2} {enemy.Position.Y:F2} {enemy.StateMachine.CurrentState?.GetType().Name} sees {HurtLogic.Enemy.IsSeeingPlayer(enemy, world.World)} graphic {graphic.name} {graphic.renderer.sharedMaterial.name}");
         }
 
         return status.ToString();

@@ -66,6 +66,7 @@ public class GameTests
     {
         Game(Spawn(CharacterType.Player, 0, 200), Spawn(CharacterType.Panda, 0, 120), Spawn(CharacterType.Brute, -250, 100));
         PandaScript panda = Script<PandaScript>();
+        Assert.Contains("Panda 0.00 120.00 ThinkingState sees False graphic Graphic HappyTexture", Program.Run("1"));
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();
         Console.SetOut(output);

@@ -89,7 +89,7 @@ public class HurtLogicTests
     public void APunchKillsAPandaHurtsABruteAndTurnsAWitnessIntoAFollower()
     {
         WorldView world = World(new LevelGeometry(), Spawn(CharacterType.Player, 150, 0), Spawn(CharacterType.Panda, 100, 300, 1.57f),
-            Spawn(CharacterType.Brute, 60, 0), Spawn(CharacterType.Brute, -400, 0, 3.14f));
+            Spawn(CharacterType.Brute, 60, 0, 0.5f), Spawn(CharacterType.Brute, -400, 0, 3.14f));
         Enemy panda = world.Enemies[0], witness = world.Enemies[1], brute = world.Enemies[2];
         Frame(world);
 
@@ -97,6 +97,8 @@ public class HurtLogicTests
         Assert.True(panda.Dead);
         Assert.IsType<FollowCharacterState>(witness.StateMachine.CurrentState);
         Assert.Same(world.Player, witness.StateMachine.FollowCharacter);
+        Frame(world, 5);
+        Assert.Equal(0, witness.Rotation, 3);
 
         world.Player.HitLeft(witness);
         Assert.Equal(0, witness.DamangeTaken);

@@ -186,7 +186,26 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public Material material;
+        public Material sharedMaterial;
+
+        bool instanced;
+
+        // As in Unity, reading material first gives this renderer its own copy of the shared material, and
+        // setting it shares the one given.
+        public Material material
+        {
+            get
+            {
+                if (!instanced) sharedMaterial = new Material { name = sharedMaterial.name + " (Instance)", color = sharedMaterial.color };
+                instanced = true;
+                return sharedMaterial;
+            }
+            set
+            {
+                sharedMaterial = value;
+                instanced = false;
+            }
+        }
     }
 
     public class Material : Object

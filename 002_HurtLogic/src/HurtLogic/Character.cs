@@ -78,7 +78,7 @@ namespace HurtLogic
 
         void Rotate(ref float from, float to, float step)
         { 
-            if(Diffrence(from, to) > Diffrence(to, from))
+            if(Diffrence(from - step, to) < Diffrence(from + step, to))
             {
                 from -= step;
             }

@@ -56,11 +56,11 @@ public class PandaScript : MonoBehaviour
 
         this.transform.position = pos;
 
-        if (Vector3.Distance(World.PlayerScript().transform.position, this.transform.position) < HappyDistance && this.Graphic.renderer.material == this.NormalTexture)
+        if (Vector3.Distance(World.PlayerScript().transform.position, this.transform.position) < HappyDistance && this.Graphic.renderer.sharedMaterial == this.NormalTexture)
         {
             this.Graphic.renderer.material = HappyTexture;
         }
-        else if (Vector3.Distance(World.PlayerScript().transform.position, this.transform.position) > HappyDistance && this.Graphic.renderer.material == this.HappyTexture)
+        else if (Vector3.Distance(World.PlayerScript().transform.position, this.transform.position) > HappyDistance && this.Graphic.renderer.sharedMaterial == this.HappyTexture)
         {
             this.Graphic.renderer.material = NormalTexture;
         }
