@@ -20,32 +20,32 @@ namespace HurtLogic
 
         public static Enemy Brute(WorldView world)
         {
-            Enemy panda = new Enemy();
-            panda.SightRadius = 500;
-            panda.SightAngle = (float)Math.PI / 1.5f;
-            panda.Type = EnemyType.Brute;
-            panda.AccelerationModifier = 1;
-            panda.Radius = 16;
-            panda.DamangeLimit = 5;
+            Enemy brute = new Enemy();
+            brute.SightRadius = 500;
+            brute.SightAngle = (float)Math.PI / 1.5f;
+            brute.Type = EnemyType.Brute;
+            brute.AccelerationModifier = 1;
+            brute.Radius = 16;
+            brute.DamangeLimit = 5;
 
-            panda.World = world;
+            brute.World = world;
 
-            return panda;
+            return brute;
         }
 
         public static Enemy Boss(WorldView world)
         {
-            Enemy panda = new Enemy();
-            panda.SightRadius = 1000;
-            panda.SightAngle = (float)Math.PI / 1.5f;
-            panda.Type = EnemyType.Boss;
-            panda.AccelerationModifier = 2;
-            panda.Radius = 32;
-            panda.DamangeLimit = 100;
+            Enemy boss = new Enemy();
+            boss.SightRadius = 1000;
+            boss.SightAngle = (float)Math.PI / 1.5f;
+            boss.Type = EnemyType.Boss;
+            boss.AccelerationModifier = 2;
+            boss.Radius = 32;
+            boss.DamangeLimit = 100;
 
-            panda.World = world;
+            boss.World = world;
 
-            return panda;
+            return boss;
         }
     }
 }

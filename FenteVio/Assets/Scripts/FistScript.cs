@@ -11,21 +11,21 @@ public class FistScript : MonoBehaviour
     {      
         if (collision.transform.tag == "Body")
         {
-            var enemyB = collision.transform.parent.GetComponent<BruteScript>();
-            var enemyS = collision.transform.parent.GetComponent<BossScript>();
-            var enemyP = collision.transform.parent.GetComponent<PandaScript>();
+            var brute = collision.transform.parent.GetComponent<BruteScript>();
+            var boss = collision.transform.parent.GetComponent<BossScript>();
+            var panda = collision.transform.parent.GetComponent<PandaScript>();
             Enemy enemy= null;
-            if (enemyB != null)
+            if (brute != null)
             {
-                enemy = enemyB.Enemy;
+                enemy = brute.Enemy;
             }
-            else if (enemyS != null)
+            else if (boss != null)
             {
-                enemy = enemyS.Enemy;
+                enemy = boss.Enemy;
             }
-            else if (enemyP != null)
+            else if (panda != null)
             {                
-                enemy = enemyP.Enemy;
+                enemy = panda.Enemy;
             }
             
             if (HitBody != null)

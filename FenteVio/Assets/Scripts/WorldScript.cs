@@ -70,9 +70,9 @@ public class WorldScript : MonoBehaviour
             {
                 for (int i = 0; i < collisionObject.Points.Length; i++)
                 {
-                    var point1 = (i + 1) % collisionObject.Points.Length;
+                    var next = (i + 1) % collisionObject.Points.Length;
                     var a = new Vector3(collisionObject.Points[i].X * 0.01f, 0.5f, collisionObject.Points[i].Y * 0.01f);
-                    var b = new Vector3(collisionObject.Points[point1].X * 0.01f, 0.5f, collisionObject.Points[(i + 1) % collisionObject.Points.Length].Y * 0.01f);
+                    var b = new Vector3(collisionObject.Points[next].X * 0.01f, 0.5f, collisionObject.Points[next].Y * 0.01f);
                     Gizmos.DrawLine(a, b);
                 }
             }
