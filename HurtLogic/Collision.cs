@@ -8,8 +8,6 @@ namespace HurtLogic
     {
         public static PointF FindLineIntersection(PointF startPoint, PointF endPoint, PointF startPoint2, PointF endPoint2)
         {
-            PointF foundIntersection = endPoint;
-
             float a = endPoint.Y - startPoint.Y;
             float b = startPoint.X - endPoint.X;
             float c = (a * startPoint.X) + (b * startPoint.Y);
@@ -30,8 +28,7 @@ namespace HurtLogic
             && intersection.X <= Math.Max(startPoint.X, endPoint.X) && intersection.X >= Math.Min(startPoint.X, endPoint.X)
             && intersection.Y <= Math.Max(startPoint.Y, endPoint.Y) && intersection.Y >= Math.Min(startPoint.Y, endPoint.Y))
             {
-                foundIntersection = intersection;
-                return foundIntersection;
+                return intersection;
             }
 
             return PointF.Empty;

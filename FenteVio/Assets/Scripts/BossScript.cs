@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class BossScript : MonoBehaviour
+public class BossScript : MonoBehaviour
 {
     [HideInInspector]
     public HurtLogic.Enemy Enemy;

@@ -51,7 +51,7 @@ public class PlayerScript : MonoBehaviour
 
     public float GetDamageProcent()
     {
-        return (float)this.Player.DamangeTaken / (float)this.Player.DamangeLimit;
+        return (float)this.Player.DamangeTaken / this.Player.DamangeLimit;
     }
 	
 	// Update is called once per frame
